@@ -1,0 +1,23 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace SyvoRix.VS10X.SelectionPopup
+{
+    [Guid("7B7FA933-2139-453F-91EB-4B8A7FB6F344")]
+    public interface ISelectionPopupControllerService
+    {
+        void ShowOptions();
+    }
+
+    /// <summary>
+    /// Opens the information dialog modally; the call blocks until the dialog is closed.
+    /// </summary>
+    public class SelectionPopupControllerService : ISelectionPopupControllerService
+    {
+        public void ShowOptions()
+        {
+            FInfo form = new FInfo();
+            form.ShowDialog();
+        }
+    }
+}
