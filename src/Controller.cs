@@ -26,6 +26,11 @@ namespace SyvoRix.VS10X.SelectionPopup
         void Initialize();
     }
 
+    [Guid("4DC9C825-0F7D-422A-A2EB-A9F7877044B4")]
+    public interface SID_SelectionPopupEventsService
+    {
+    }
+
     /// <summary>
     /// Relays the popup's button clicks as its own events, with this service as the sender, so
     /// listeners need no reference to the popup itself.

@@ -9,6 +9,11 @@ namespace SyvoRix.VS10X.SelectionPopup
         void ShowOptions();
     }
 
+    [Guid("9A9B18F7-B27F-488E-9CFD-8DFC4EBF7467")]
+    public interface SID_SelectionPopupControllerService
+    {
+    }
+
     /// <summary>
     /// Opens the information dialog modally; the call blocks until the dialog is closed.
     /// </summary>
