@@ -1,0 +1,38 @@
+using System.Windows.Forms;
+using Xunit;
+
+namespace SyvoRix.VS10X.SelectionPopup.Tests
+{
+	public class SelectionPopupControllerServiceTests
+	{
+		[Fact]
+		public void ShowOptionsOpensTheInformationDialogUntilCloseIsPressed()
+		{
+			Form shown = null;
+			bool modal = false;
+			Timer timer = new Timer { Interval = 200 };
+			timer.Tick += (sender, e) =>
+			{
+				timer.Stop();
+				shown = Application.OpenForms["FInfo"];
+				modal = shown.Modal;
+				// Close ends the dialog the way a user's click does.
+				((Button)shown.CancelButton).PerformClick();
+			};
+			timer.Start();
+
+			ISelectionPopupControllerService service = new SelectionPopupControllerService();
+			service.ShowOptions();
+
+			Assert.True(modal);
+			Assert.Equal("VS10x Selection Popup", shown.Text);
+			Assert.Equal("VS10x Selection Popup 1.1\nDeveloped by Jane Sample (SyvoRix) - www.sample-vendor.example", shown.Controls["lbllabel1"].Text);
+			Assert.NotNull(((PictureBox)shown.Controls.Find("pictureBox1", true)[0]).Image);
+			Button close = (Button)shown.Controls["btnCancel"];
+			Assert.Equal("Close", close.Text);
+			Assert.Same(close, shown.AcceptButton);
+			Assert.Same(close, shown.CancelButton);
+			Assert.Equal(DialogResult.Cancel, shown.DialogResult);
+		}
+	}
+}
