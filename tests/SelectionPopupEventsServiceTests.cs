@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Xunit;
@@ -8,10 +9,12 @@ namespace SyvoRix.VS10X.SelectionPopup.Tests
 {
 	public class SelectionPopupEventsServiceTests
 	{
-		[Fact]
-		public void KeepsPollingWhileNoViewIsActive()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void KeepsPollingWhileNoViewIsActive(bool getActiveViewFails)
 		{
-			TextManager textManager = new TextManager();
+			TextManager textManager = new TextManager { Fails = getActiveViewFails };
 			new SelectionPopupEventsService(textManager).Initialize();
 
 			Stopwatch watch = Stopwatch.StartNew();
@@ -22,11 +25,14 @@ namespace SyvoRix.VS10X.SelectionPopup.Tests
 		}
 
 		/// <summary>
-		/// A text manager with no active view; every member but GetActiveView throws.
+		/// A text manager with no active view, whose GetActiveView may fail; every other member
+		/// throws.
 		/// </summary>
 		class TextManager : IVsTextManager
 		{
 			int _activeViewCalls;
+
+			public bool Fails { get; set; }
 
 			public int ActiveViewCalls { get { return _activeViewCalls; } }
 
@@ -34,6 +40,8 @@ namespace SyvoRix.VS10X.SelectionPopup.Tests
 			{
 				Interlocked.Increment(ref _activeViewCalls);
 				ppView = null;
+				if (Fails)
+					throw new COMException("GetActiveView failed", -2147467259);
 				return 0;
 			}
 
