@@ -21,8 +21,10 @@ namespace SyvoRix.VS10X.SelectionPopup
     {
         public void ShowOptions()
         {
-            FInfo form = new FInfo();
-            form.ShowDialog();
+            using (FInfo form = new FInfo())
+            {
+                form.ShowDialog();
+            }
         }
     }
 }

@@ -217,6 +217,7 @@ namespace SyvoRix.VS10X.SelectionPopup {
                         // Listeners are notified first, so the manager drops this presenter even
                         // if detaching the handlers throws afterwards.
                         OnClosed();
+                        _timerMouseProcessorFinder.Dispose();
                         _DisconnectAllEvents();
                     } catch (Exception x) {
                         Xout.LogExc(x);
@@ -232,6 +233,7 @@ namespace SyvoRix.VS10X.SelectionPopup {
 
                 void _DisconnectAllEvents() {
                     _textView.Closed -= new EventHandler(_textView_Closed);
+                    _textView.LayoutChanged -= new EventHandler<TextViewLayoutChangedEventArgs>(_textView_LayoutChanged);
                     _textView.MouseHover -= new EventHandler<MouseHoverEventArgs>(_textView_MouseHover);
                     _textView.Selection.SelectionChanged -= new EventHandler(_textView_Selection_SelectionChanged);
                     if (_mouseProcessor != null) {

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 using Xunit;
 
@@ -9,13 +10,28 @@ namespace SyvoRix.VS10X.SelectionPopup.Tests
 		public void ShowOptionsOpensTheInformationDialogUntilCloseIsPressed()
 		{
 			Form shown = null;
-			bool modal = false;
+			Exception failure = null;
 			Timer timer = new Timer { Interval = 200 };
 			timer.Tick += (sender, e) =>
 			{
 				timer.Stop();
 				shown = Application.OpenForms["FInfo"];
-				modal = shown.Modal;
+				// The dialog is read while it is open: ShowOptions disposes it once it closes.
+				try
+				{
+					Assert.True(shown.Modal);
+					Assert.Equal("VS10x Selection Popup", shown.Text);
+					Assert.Equal("VS10x Selection Popup 1.1\nDeveloped by Jane Sample (SyvoRix) - www.sample-vendor.example", shown.Controls["lbllabel1"].Text);
+					Assert.NotNull(((PictureBox)shown.Controls.Find("pictureBox1", true)[0]).Image);
+					Button close = (Button)shown.Controls["btnCancel"];
+					Assert.Equal("Close", close.Text);
+					Assert.Same(close, shown.AcceptButton);
+					Assert.Same(close, shown.CancelButton);
+				}
+				catch (Exception x)
+				{
+					failure = x;
+				}
 				// Close ends the dialog the way a user's click does.
 				((Button)shown.CancelButton).PerformClick();
 			};
@@ -24,14 +40,8 @@ namespace SyvoRix.VS10X.SelectionPopup.Tests
 			ISelectionPopupControllerService service = new SelectionPopupControllerService();
 			service.ShowOptions();
 
-			Assert.True(modal);
-			Assert.Equal("VS10x Selection Popup", shown.Text);
-			Assert.Equal("VS10x Selection Popup 1.1\nDeveloped by Jane Sample (SyvoRix) - www.sample-vendor.example", shown.Controls["lbllabel1"].Text);
-			Assert.NotNull(((PictureBox)shown.Controls.Find("pictureBox1", true)[0]).Image);
-			Button close = (Button)shown.Controls["btnCancel"];
-			Assert.Equal("Close", close.Text);
-			Assert.Same(close, shown.AcceptButton);
-			Assert.Same(close, shown.CancelButton);
+			if (failure != null)
+				throw failure;
 			Assert.Equal(DialogResult.Cancel, shown.DialogResult);
 		}
 	}
