@@ -23,24 +23,24 @@ namespace SyvoRix.VS10X.SelectionPopup
 			base.Initialize();
 			try
 			{
-                IVsTextManager service = base.GetService(typeof(SVsTextManager)) as IVsTextManager;
-				if (service != null)
+                IVsTextManager textManager = base.GetService(typeof(SVsTextManager)) as IVsTextManager;
+				if (textManager != null)
 				{
 					// Passing promote as true offers the service through the parent provider, so
 					// other packages can query it.
-					SelectionPopupEventsService service2 = new SelectionPopupEventsService(service);
-					if (service2 != null)
+					SelectionPopupEventsService selectionPopupEventsService = new SelectionPopupEventsService(textManager);
+					if (selectionPopupEventsService != null)
 					{
-                        ((IServiceContainer)this).AddService(typeof(SID_SelectionPopupEventsService), service2, true);
+                        ((IServiceContainer)this).AddService(typeof(SID_SelectionPopupEventsService), selectionPopupEventsService, true);
 					}
 					else
 					{
 						Xout.LogInf("Registrar.Initialize - selectionPopupEventsService is null");
 					}
-					SelectionPopupControllerService service3 = new SelectionPopupControllerService();
-					if (service3 != null)
+					SelectionPopupControllerService selectionPopupControllerService = new SelectionPopupControllerService();
+					if (selectionPopupControllerService != null)
 					{
-                        ((IServiceContainer)this).AddService(typeof(SID_SelectionPopupControllerService), service3, true);
+                        ((IServiceContainer)this).AddService(typeof(SID_SelectionPopupControllerService), selectionPopupControllerService, true);
 					}
 					else
 					{
