@@ -275,8 +275,7 @@ namespace SyvoRix.VS10X.SelectionPopup {
                                                                                                     selSpan,
                                                                                                     true,
                                                                                                     new Thickness(5));
-                                    var topLabelBounds = spanGeometry.Bounds;
-                                    if (topLabelBounds.Contains(_mouseProcessor.LastPosition.Value)) {
+                                    if (spanGeometry.Bounds.Contains(_mouseProcessor.LastPosition.Value)) {
                                         _ShowAdornment();
                                         break;
                                     }
@@ -406,11 +405,10 @@ namespace SyvoRix.VS10X.SelectionPopup {
                     // Before layout, ActualHeight is 0. Any height under 20 is treated as not
                     // measured, and the known height is used instead: 62 with the connector row,
                     // 32 without.
-                    double w = _adornment.ActualHeight;
-                    if (w < 20) {
-                        w = _codesmartAvailable == 1 ? 62 : 32;
+                    double adornmentHeight = _adornment.ActualHeight;
+                    if (adornmentHeight < 20) {
+                        adornmentHeight = _codesmartAvailable == 1 ? 62 : 32;
                     }
-                    var adornmentHeight = w;
                     var adornmentWidth = _adornment.ActualWidth;
                     // In the same way, a width under 100 falls back to 282.
                     if (adornmentWidth < 100) {
