@@ -12,7 +12,7 @@ namespace SyvoRix.VS10X.SelectionPopup
 	[Name("SelectionPopup")]
 	[Export(typeof(IMouseProcessorProvider))]
 	[Order(After = "WordSelection")]
-	[TextViewRole("DOCUMENT")]
+	[TextViewRole(PredefinedTextViewRoles.Document)]
 	[ContentType("text")]
 	internal sealed class MouseProcessorProvider : IMouseProcessorProvider
 	{
@@ -22,7 +22,7 @@ namespace SyvoRix.VS10X.SelectionPopup
 			{
 				// The view's property bag holds one MouseProcessor per view, so every lookup by
 				// type returns the same instance. On failure this logs and returns null.
-				return ((IPropertyOwner)wpfTextView).Properties.GetOrCreateSingletonProperty<MouseProcessor>(() => MouseProcessor.Create(wpfTextView.VisualElement));
+				return wpfTextView.Properties.GetOrCreateSingletonProperty<MouseProcessor>(() => MouseProcessor.Create(wpfTextView.VisualElement));
 			}
 			catch (Exception exception)
 			{

@@ -41,7 +41,7 @@ namespace SyvoRix.VS10X.SelectionPopup {
         /// </summary>
         [Export(typeof(AdornmentLayerDefinition))]
         [Name("CS10SelectionPopupAdornmentLayer")]
-        [Order(After = "Caret")]
+        [Order(After = PredefinedAdornmentLayers.Caret)]
         public AdornmentLayerDefinition SelectionPopupLayerDefinition;
 
         OptionsService _optionsService;
