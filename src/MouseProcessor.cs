@@ -54,13 +54,13 @@ namespace SyvoRix.VS10X.SelectionPopup
 				Point position = e.GetPosition(this._textViewVisual);
 				if (position.X != this._lastMouseMovePos.Value.X || position.Y != this._lastMouseMovePos.Value.Y)
 				{
-					this._lastMouseMovePos = new Point?(position);
+					this._lastMouseMovePos = position;
 					this._lastMove = DateTime.Now;
 				}
 			}
 			else
 			{
-				this._lastMouseMovePos = new Point?(e.GetPosition(this._textViewVisual));
+				this._lastMouseMovePos = e.GetPosition(this._textViewVisual);
 			}
 			base.PostprocessMouseMove(e);
 		}
@@ -81,7 +81,7 @@ namespace SyvoRix.VS10X.SelectionPopup
 			// If the position can't be read, LastPosition keeps its previous value.
 			try
 			{
-				this.LastPosition = new Point?(e.GetPosition(this._textViewVisual));
+				this.LastPosition = e.GetPosition(this._textViewVisual);
 			}
 			catch
 			{
@@ -93,7 +93,7 @@ namespace SyvoRix.VS10X.SelectionPopup
 		{
 			try
 			{
-				this.LastPosition = new Point?(e.GetPosition(this._textViewVisual));
+				this.LastPosition = e.GetPosition(this._textViewVisual);
 			}
 			catch
 			{
