@@ -90,17 +90,12 @@ namespace SyvoRix.VS10X.SelectionPopup
 
 			// The highlight buttons start collapsed and are shown only once
 			// SetOptionalServicesVisibility confirms the matching services can be loaded.
-			var sep = sepSelHighlight;
-			var buttonMain = buttonSelHighlight;
-			var buttonDropdown = buttonSelHighlightDropdown;
-			var buttonMain2 = buttonMethodBodyHighlight;
-			var buttonDropdown2 = buttonMethodBodyHighlightDropdown;
 				// for dynamic DropdownLauncherButtons visibility... (set in .XAML by default)
-			sep.Visibility = 
-			buttonMain.Visibility =
-			buttonDropdown.Visibility =
-			buttonMain2.Visibility =
-			buttonDropdown2.Visibility = Visibility.Collapsed;
+			sepSelHighlight.Visibility =
+			buttonSelHighlight.Visibility =
+			buttonSelHighlightDropdown.Visibility =
+			buttonMethodBodyHighlight.Visibility =
+			buttonMethodBodyHighlightDropdown.Visibility = Visibility.Collapsed;
 
 			// Without these services the whole second row is collapsed, and _LayoutContents then
 			// sizes the canvas for one row.
@@ -117,19 +112,13 @@ namespace SyvoRix.VS10X.SelectionPopup
 		{
 			if( codeMarker )
 			{
-				var sep = sepSelHighlight;
-				var buttonMain = buttonSelHighlight;
-				var buttonDropdown = buttonSelHighlightDropdown;
 					// for dynamic DropdownLauncherButtons visibility... (set in .XAML by default)
-				buttonDropdown.Visibility = buttonMain.Visibility = sep.Visibility = Visibility.Visible;
+				buttonSelHighlightDropdown.Visibility = buttonSelHighlight.Visibility = sepSelHighlight.Visibility = Visibility.Visible;
 			}
 			if( methodBlockMarker )
 			{
-				var sep = sepSelHighlight;
-				var buttonMain = buttonMethodBodyHighlight;
-				var buttonDropdown = buttonMethodBodyHighlightDropdown;
 					// for dynamic DropdownLauncherButtons visibility... (set in .XAML by default)
-				buttonDropdown.Visibility = buttonMain.Visibility = sep.Visibility = Visibility.Visible;
+				buttonMethodBodyHighlightDropdown.Visibility = buttonMethodBodyHighlight.Visibility = sepSelHighlight.Visibility = Visibility.Visible;
 			}
 		}
 
