@@ -135,52 +135,51 @@ namespace SyvoRix.VS10X.SelectionPopup
 
 				// With no subscriber nothing happens at all, not even hiding, since hiding is done
 				// inside this check.
-				EventHandler<SelectionPopupButtonClickEventArgs> Handler = SelectionPopupButtonClick;
-				if( Handler != null )
+				if( SelectionPopupButtonClick != null )
 				{
-					SelectionPopupButtonEnum? button2 = null;
+					SelectionPopupButtonEnum? selectionPopupButton = null;
 
 					// Dispatch is by x:Name, so renaming a button in the XAML silently drops its
 					// action.
 					switch( button.Name )
 					{
 						
-						case "buttonPaste":					button2 = SelectionPopupButtonEnum.Paste;  break;
-						case "buttonCopy":					button2 = SelectionPopupButtonEnum.Copy;  break;
-						case "buttonCut":					button2 = SelectionPopupButtonEnum.Cut;  break;
-						case "buttonDelete":				button2 = SelectionPopupButtonEnum.Delete;  break;
+						case "buttonPaste":					selectionPopupButton = SelectionPopupButtonEnum.Paste;  break;
+						case "buttonCopy":					selectionPopupButton = SelectionPopupButtonEnum.Copy;  break;
+						case "buttonCut":					selectionPopupButton = SelectionPopupButtonEnum.Cut;  break;
+						case "buttonDelete":				selectionPopupButton = SelectionPopupButtonEnum.Delete;  break;
 
-						case "buttonIndent":				button2 = SelectionPopupButtonEnum.Indent;  break;
-						case "buttonUnindent":				button2 = SelectionPopupButtonEnum.Unindent;  break;
+						case "buttonIndent":				selectionPopupButton = SelectionPopupButtonEnum.Indent;  break;
+						case "buttonUnindent":				selectionPopupButton = SelectionPopupButtonEnum.Unindent;  break;
 
-						case "buttonFindExtended":			button2 = SelectionPopupButtonEnum.FindExtended;  break;
-						case "buttonFindLocally":			button2 = SelectionPopupButtonEnum.FindLocally;  break;
-						case "buttonFindLocally2":			button2 = SelectionPopupButtonEnum.FindLocally2;  break;
-						case "buttonFindLocallySol":		button2 = SelectionPopupButtonEnum.FindLocallySol;  break;
-						case "buttonFindRefs":				button2 = SelectionPopupButtonEnum.FindRefs;  break;
+						case "buttonFindExtended":			selectionPopupButton = SelectionPopupButtonEnum.FindExtended;  break;
+						case "buttonFindLocally":			selectionPopupButton = SelectionPopupButtonEnum.FindLocally;  break;
+						case "buttonFindLocally2":			selectionPopupButton = SelectionPopupButtonEnum.FindLocally2;  break;
+						case "buttonFindLocallySol":		selectionPopupButton = SelectionPopupButtonEnum.FindLocallySol;  break;
+						case "buttonFindRefs":				selectionPopupButton = SelectionPopupButtonEnum.FindRefs;  break;
 
 							// CodeSmart (Selection Popup) 1.2 minor update -- embedded color options under buttonSelHighlight drowdown ...
-						case "buttonSelHighlight":			button2 = SelectionPopupButtonEnum.HighlightSelectionAddYellow;		 break;
+						case "buttonSelHighlight":			selectionPopupButton = SelectionPopupButtonEnum.HighlightSelectionAddYellow;		 break;
 						// Only one colour strip may be open at a time, so the other is closed
 						// before this one is toggled.
 						case "buttonSelHighlightDropdown":	_HideDropdown( toolbarMethodBodyHighlightDropdown );					_ShowDropdown( toolbarSelHighlightDropdown, buttonSelHighlight );  break;
-						case "buttonSelHighlightAddYellow":	button2 = SelectionPopupButtonEnum.HighlightSelectionAddYellow;		 break;
-						case "buttonSelHighlightAddGreen":	button2 = SelectionPopupButtonEnum.HighlightSelectionAddGreen;		 break;
-						case "buttonSelHighlightAddCyan":	button2 = SelectionPopupButtonEnum.HighlightSelectionAddCyan;		 break;
-						case "buttonSelHighlightAddMagenta":button2 = SelectionPopupButtonEnum.HighlightSelectionAddMagenta;		 break;
-						case "buttonSelHighlightRemove":	button2 = SelectionPopupButtonEnum.HighlightSelectionRemove;		 break;
+						case "buttonSelHighlightAddYellow":	selectionPopupButton = SelectionPopupButtonEnum.HighlightSelectionAddYellow;		 break;
+						case "buttonSelHighlightAddGreen":	selectionPopupButton = SelectionPopupButtonEnum.HighlightSelectionAddGreen;		 break;
+						case "buttonSelHighlightAddCyan":	selectionPopupButton = SelectionPopupButtonEnum.HighlightSelectionAddCyan;		 break;
+						case "buttonSelHighlightAddMagenta":selectionPopupButton = SelectionPopupButtonEnum.HighlightSelectionAddMagenta;		 break;
+						case "buttonSelHighlightRemove":	selectionPopupButton = SelectionPopupButtonEnum.HighlightSelectionRemove;		 break;
 
 						// The main method-body button adds green, while the main selection button
 						// adds yellow.
-						case "buttonMethodBodyHighlight":	button2 = SelectionPopupButtonEnum.HighlightMethodBodyAddGreen;		 break; // default color for "main" only button...
+						case "buttonMethodBodyHighlight":	selectionPopupButton = SelectionPopupButtonEnum.HighlightMethodBodyAddGreen;		 break; // default color for "main" only button...
 						case "buttonMethodBodyHighlightDropdown":	_HideDropdown( toolbarSelHighlightDropdown );					_ShowDropdown( toolbarMethodBodyHighlightDropdown, buttonMethodBodyHighlight );  break;
-						case "buttonMethodBodyHighlightAddYellow":	button2 = SelectionPopupButtonEnum.HighlightMethodBodyAddYellow;	 break;
-						case "buttonMethodBodyHighlightAddGreen":	button2 = SelectionPopupButtonEnum.HighlightMethodBodyAddGreen;		 break;
-						case "buttonMethodBodyHighlightAddCyan":	button2 = SelectionPopupButtonEnum.HighlightMethodBodyAddCyan;		 break;
-						case "buttonMethodBodyHighlightAddMagenta":	button2 = SelectionPopupButtonEnum.HighlightMethodBodyAddMagenta;	 break;
-						case "buttonMethodBodyHighlightRemove":		button2 = SelectionPopupButtonEnum.HighlightMethodBodyRemove;		 break;
+						case "buttonMethodBodyHighlightAddYellow":	selectionPopupButton = SelectionPopupButtonEnum.HighlightMethodBodyAddYellow;	 break;
+						case "buttonMethodBodyHighlightAddGreen":	selectionPopupButton = SelectionPopupButtonEnum.HighlightMethodBodyAddGreen;		 break;
+						case "buttonMethodBodyHighlightAddCyan":	selectionPopupButton = SelectionPopupButtonEnum.HighlightMethodBodyAddCyan;		 break;
+						case "buttonMethodBodyHighlightAddMagenta":	selectionPopupButton = SelectionPopupButtonEnum.HighlightMethodBodyAddMagenta;	 break;
+						case "buttonMethodBodyHighlightRemove":		selectionPopupButton = SelectionPopupButtonEnum.HighlightMethodBodyRemove;		 break;
 
-						case "buttonAddAutoTextItem":		button2 = SelectionPopupButtonEnum.AddAutoTextItem;  break;
+						case "buttonAddAutoTextItem":		selectionPopupButton = SelectionPopupButtonEnum.AddAutoTextItem;  break;
 					}
 
 					// The two dropdown launchers only toggle their colour strip and must keep the
@@ -192,8 +191,8 @@ namespace SyvoRix.VS10X.SelectionPopup
 						OnShouldHide();
 					}
 
-					if( button2.HasValue )
-						OnSelectionPopupButtonClick(button2.Value); // pass control to the several Close event handlers in CodeSmartPackage...
+					if( selectionPopupButton.HasValue )
+						OnSelectionPopupButtonClick(selectionPopupButton.Value); // pass control to the several Close event handlers in CodeSmartPackage...
 				}
 			}
 			catch( Exception ex )
@@ -270,8 +269,8 @@ namespace SyvoRix.VS10X.SelectionPopup
 						case 4:  button = SelectionPopupButtonEnum.SpacesToTabsLeading;  break;
 						case 5:  button = SelectionPopupButtonEnum.SpacesToTabsAnywhere;  break;
 
-						case 0x7:  button = SelectionPopupButtonEnum.AboutThisExtension;  break;
-						case 0x8:  button = SelectionPopupButtonEnum.VisitUs;  break;
+						case 7:  button = SelectionPopupButtonEnum.AboutThisExtension;  break;
+						case 8:  button = SelectionPopupButtonEnum.VisitUs;  break;
 					}
 
 					if( button.HasValue )
@@ -358,8 +357,8 @@ namespace SyvoRix.VS10X.SelectionPopup
 		{
 			SetToolbarButtonToggle SetButtonColor = ((button, on) =>
 				{		
-					button.BorderBrush = (on) ? (Brush)this.FindResource(pressed ? "ToolBarButtonPressedBorder" : "ToolBarButtonHoverBorder") : (Brush)Brushes.Transparent;
-					button.Background =  (on) ? (Brush)this.FindResource(pressed ? "ToolBarButtonPressed" : "ToolBarButtonHover") : (Brush)Brushes.Transparent;
+					button.BorderBrush = (on) ? (Brush)this.FindResource(pressed ? "ToolBarButtonPressedBorder" : "ToolBarButtonHoverBorder") : Brushes.Transparent;
+					button.Background =  (on) ? (Brush)this.FindResource(pressed ? "ToolBarButtonPressed" : "ToolBarButtonHover") : Brushes.Transparent;
 				});
 
 			SetButtonColor( buttonMain, dropdownVisible);
@@ -464,8 +463,7 @@ namespace SyvoRix.VS10X.SelectionPopup
 
 				ComboBoxItem item = source as ComboBoxItem;
 
-				EventHandler<SelectionPopupButtonClickEventArgs> Handler = SelectionPopupButtonClick;
-				if( Handler != null )
+				if( SelectionPopupButtonClick != null )
 				{
 					SelectionPopupButtonEnum? button = null;
 					string id = string.Empty;
