@@ -11,15 +11,15 @@ namespace SyvoRix.VS10X.SelectionPopup
 	{
 		private IContainer components;
 
-		private GroupBox grpgroupBox2;
+		private GroupBox grpPicture;
 
 		private PictureBox pictureBox1;
 
 		private Button btnCancel;
 
-		private Label lbllabel1;
+		private Label lblInfo;
 
-		private GroupBox grpgroupBox1;
+		private GroupBox grpSeparator;
 
 		public FInfo()
 		{
@@ -38,21 +38,21 @@ namespace SyvoRix.VS10X.SelectionPopup
 		private void InitializeComponent()
 		{
 			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(FInfo));
-			this.grpgroupBox2 = new GroupBox();
+			this.grpPicture = new GroupBox();
 			this.pictureBox1 = new PictureBox();
 			this.btnCancel = new Button();
-			this.lbllabel1 = new Label();
-			this.grpgroupBox1 = new GroupBox();
-			this.grpgroupBox2.SuspendLayout();
+			this.lblInfo = new Label();
+			this.grpSeparator = new GroupBox();
+			this.grpPicture.SuspendLayout();
 			((ISupportInitialize)this.pictureBox1).BeginInit();
 			base.SuspendLayout();
-			this.grpgroupBox2.BackColor = SystemColors.Control;
-			this.grpgroupBox2.Controls.Add(this.pictureBox1);
-			this.grpgroupBox2.Location = new Point(8, 3);
-			this.grpgroupBox2.Name = "grpgroupBox2";
-			this.grpgroupBox2.Size = new Size(320, 85);
-			this.grpgroupBox2.TabIndex = 18;
-			this.grpgroupBox2.TabStop = false;
+			this.grpPicture.BackColor = SystemColors.Control;
+			this.grpPicture.Controls.Add(this.pictureBox1);
+			this.grpPicture.Location = new Point(8, 3);
+			this.grpPicture.Name = "grpPicture";
+			this.grpPicture.Size = new Size(320, 85);
+			this.grpPicture.TabIndex = 18;
+			this.grpPicture.TabStop = false;
 			this.pictureBox1.Image = (Image)componentResourceManager.GetObject("pictureBox1.Image");
 			this.pictureBox1.Location = new Point(3, 10);
 			this.pictureBox1.Name = "pictureBox1";
@@ -66,25 +66,25 @@ namespace SyvoRix.VS10X.SelectionPopup
 			this.btnCancel.TabIndex = 17;
 			this.btnCancel.Text = "Close";
 			this.btnCancel.UseVisualStyleBackColor = true;
-			this.lbllabel1.Location = new Point(7, 97);
-			this.lbllabel1.Name = "lbllabel1";
-			this.lbllabel1.Size = new Size(320, 73);
-			this.lbllabel1.TabIndex = 19;
-			this.lbllabel1.Text = componentResourceManager.GetString("lbllabel1.Text");
-			this.lbllabel1.UseMnemonic = false;
-			this.grpgroupBox1.Location = new Point(-86, 172);
-			this.grpgroupBox1.Name = "grpgroupBox1";
-			this.grpgroupBox1.Size = new Size(636, 4);
-			this.grpgroupBox1.TabIndex = 15;
-			this.grpgroupBox1.TabStop = false;
+			this.lblInfo.Location = new Point(7, 97);
+			this.lblInfo.Name = "lblInfo";
+			this.lblInfo.Size = new Size(320, 73);
+			this.lblInfo.TabIndex = 19;
+			this.lblInfo.Text = componentResourceManager.GetString("lblInfo.Text");
+			this.lblInfo.UseMnemonic = false;
+			this.grpSeparator.Location = new Point(-86, 172);
+			this.grpSeparator.Name = "grpSeparator";
+			this.grpSeparator.Size = new Size(636, 4);
+			this.grpSeparator.TabIndex = 15;
+			this.grpSeparator.TabStop = false;
 			base.AcceptButton = this.btnCancel;
 			base.AutoScaleDimensions = new SizeF(96f, 96f);
 			base.AutoScaleMode = AutoScaleMode.Dpi;
 			base.CancelButton = this.btnCancel;
 			base.ClientSize = new Size(336, 214);
-			base.Controls.Add(this.lbllabel1);
-			base.Controls.Add(this.grpgroupBox2);
-			base.Controls.Add(this.grpgroupBox1);
+			base.Controls.Add(this.lblInfo);
+			base.Controls.Add(this.grpPicture);
+			base.Controls.Add(this.grpSeparator);
 			base.Controls.Add(this.btnCancel);
 			base.Font = new Font("Verdana", 8.25f, FontStyle.Regular, GraphicsUnit.Point, 0);
 			base.FormBorderStyle = FormBorderStyle.FixedDialog;
@@ -93,7 +93,7 @@ namespace SyvoRix.VS10X.SelectionPopup
 			base.Name = "FInfo";
 			base.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "VS10x Selection Popup";
-			this.grpgroupBox2.ResumeLayout(false);
+			this.grpPicture.ResumeLayout(false);
 			((ISupportInitialize)this.pictureBox1).EndInit();
 			base.ResumeLayout(false);
 		}

@@ -21,7 +21,7 @@ namespace SyvoRix.VS10X.SelectionPopup.Tests
 				{
 					Assert.True(shown.Modal);
 					Assert.Equal("VS10x Selection Popup", shown.Text);
-					Assert.Equal("VS10x Selection Popup 1.1\nDeveloped by Jane Sample (SyvoRix) - www.sample-vendor.example", shown.Controls["lbllabel1"].Text);
+					Assert.Equal("VS10x Selection Popup 1.1\nDeveloped by Jane Sample (SyvoRix) - www.sample-vendor.example", shown.Controls["lblInfo"].Text);
 					Assert.NotNull(((PictureBox)shown.Controls.Find("pictureBox1", true)[0]).Image);
 					Button close = (Button)shown.Controls["btnCancel"];
 					Assert.Equal("Close", close.Text);
